@@ -145,7 +145,7 @@ public class Game : MonoBehaviour
 
 		// The new best goes straight into GameData. It is written to disk on the next Save, from
 		// an achievement or from EndGame.
-		if (score > highScore)
+		if (score > GameData.highScore)
 			GameData.highScore = score;
 
 		OnAchievementScore ();
