@@ -120,8 +120,10 @@ namespace UnityEngine
 			frame++;
 			time += FRAME * Time.timeScale;
 
-			foreach (MonoBehaviour behaviour in Live<MonoBehaviour> ().Where (b => !b.started && b.enabled))
+			foreach (MonoBehaviour behaviour in Live<MonoBehaviour> ())
 			{
+				if (behaviour.started || !behaviour.enabled || !behaviour.gameObject.live)
+					continue;
 				behaviour.started = true;
 				Send (behaviour, "Start");
 			}
