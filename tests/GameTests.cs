@@ -22,6 +22,7 @@ public class GameTests
 		Engine.ScreenHeight = 900;
 		GameData.highScore = 0;
 		GameData.achievements = new int[5];
+		Random.seed = 1;
 	}
 
 	private void Play (string commands)
@@ -163,5 +164,161 @@ public class GameTests
 		Assert.False (Engine.Quitting);
 		Play ("wait 0.2");
 		Assert.True (Engine.Quitting);
+	}
+
+	// A round ----------------------------------------------------------------------
+
+	private Game game;
+
+	/// <summary>
+	/// Starts a round from the menu and parks the player right of the lanes the enemies fall in.
+	/// </summary>
+	private void Round (bool park = true)
+	{
+		StartAt ("Menu");
+		Play ("click buttonNewGame\nwait 0.1" + (park ? "\nhold 3.4 -3.75 0.5" : ""));
+		game = GameObject.Find ("Game").GetComponent<Game> ();
+	}
+
+	private static int Symbol ()
+	{
+		return GameObject.Find ("Player").GetComponent<Animator> ().GetInteger ("Symbol");
+	}
+
+	/// <summary>
+	/// Places the enemy prefab on the player and runs until they have met.
+	/// </summary>
+	private void Meet (int enemy)
+	{
+		Object.Instantiate (game.enemies [enemy], GameObject.Find ("Player").transform.position, Quaternion.identity);
+		Play ("wait 0.05");
+	}
+
+	private static string Score ()
+	{
+		return GameObject.Find ("textMeshScore").GetComponent<TextMesh> ().text;
+	}
+
+	private int Count (string text)
+	{
+		return log.ToString ().Split (text).Length - 1;
+	}
+
+	private static int SavedBest ()
+	{
+		Engine.Reset ();
+		GameData.highScore = 0;
+		GameData.Load ();
+		return GameData.highScore;
+	}
+
+	[Fact]
+	public void RoundStartsWithScoreMusicWallsAndBars ()
+	{
+		GameData.highScore = 80;
+		GameData.Save ();
+		GameData.highScore = 0;
+		Round ();
+		Assert.Contains ("scene Game\nbanner hidden\nstop menuMusic\nsound start\nplay music1\n", log.ToString ());
+		Assert.Equal ("0", Score ());
+		Assert.Equal ("80", GameObject.Find ("textMeshHighScore").GetComponent<TextMesh> ().text);
+		Assert.Equal (4, Engine.Objects.Count (o => o.name.StartsWith ("the") && o.name.EndsWith ("Wall")));
+		Assert.Equal (4, Engine.Objects.Count (o => o.name.EndsWith ("Screen Bar")));
+		Play ("wait 8");
+		Assert.Equal (1, Count ("play music2"));
+		Assert.True (GameObject.Find ("gameMusic").GetComponent<AudioSource> ().isPlaying);
+	}
+
+	[Fact]
+	public void EnemiesSpawnAboveFallAtTheRampingSpeedAndSpawnMoreOftenWhenFast ()
+	{
+		Round ();
+		Object.Destroy (GameObject.Find ("Player"));
+		Play ("wait 9.4\nlook");
+		Assert.InRange (Game.velocity, -2.01f, -1.99f);
+		Assert.Contains ("Speedo -2.00,3.40 GameSpeedo 0.14", log.ToString ());
+		GameObject enemy = Engine.Objects.Last (o => o.name.EndsWith ("(Clone)"));
+		float y = enemy.transform.position.y;
+		Play ("wait 1");
+		Assert.InRange (y - enemy.transform.position.y, 2.0f, 2.1f);
+		int slowSpawns = Count ("spawn");
+		Assert.All (log.ToString ().Split ('\n').Where (l => l.StartsWith ("spawn")), l => Assert.EndsWith (",6.00", l));
+
+		game.SpeedUp ();
+		Play ("wait 2.4");
+		Assert.Equal (-8.0f, Game.velocity);
+		int fastSpawns = Count ("spawn");
+		Play ("wait 10.4");
+		Assert.True (Count ("spawn") - fastSpawns > 3 * slowSpawns);
+		Assert.DoesNotContain (Engine.Objects, o => o.transform.position.y < -6.0f);
+	}
+
+	[Fact]
+	public void PlayerFollowsAHeldTouchButNotOnAButtonAndStopsOnRelease ()
+	{
+		Round (false);
+		Play ("hold -1 -2 0.1");
+		Vector3 released = GameObject.Find ("Player").transform.position;
+		Play ("wait 0.5");
+		Assert.Equal (released, GameObject.Find ("Player").transform.position);
+		Play ("hold -1 -2 1");
+		Assert.InRange (GameObject.Find ("Player").transform.position.x, -1.01f, -0.99f);
+		Assert.InRange (GameObject.Find ("Player").transform.position.y, -1.26f, -1.24f);
+		Play ("hold 2 4 1");
+		Assert.InRange (GameObject.Find ("Player").transform.position.y, -1.26f, -1.24f);
+	}
+
+	[Fact]
+	public void BeatenSymbolScoresSameSymbolCostsWinningSymbolEndsTheRound ()
+	{
+		Round ();
+		int beaten = (Symbol () + 2) % 3;
+		Meet (beaten);
+		Assert.Equal ("5", Score ());
+		Assert.Equal (beaten, Symbol ());
+		Assert.Contains ("spawn spriteChangePoof(Clone)", log.ToString ());
+		Meet (Symbol ());
+		Meet (Symbol ());
+		Assert.Equal ("0", Score ());
+
+		Meet ((Symbol () + 1) % 3);
+		Assert.Null (GameObject.Find ("Player"));
+		Assert.Contains ("spawn SkullAndBones(Clone)", log.ToString ());
+		Assert.Contains ("spawn spriteGameOver(Clone)", log.ToString ());
+		Assert.Contains ("stop music1\nsound gameOver", log.ToString ());
+		Play ("wait 2.9");
+		Assert.DoesNotContain ("scene Menu", log.ToString ().Substring (log.ToString ().IndexOf ("scene Game")));
+		Play ("wait 0.2");
+		Assert.Contains ("play menuMusic\nscene Menu\n", log.ToString ());
+		Assert.Equal (5, SavedBest ());
+	}
+
+	[Fact]
+	public void BestIsKeptWhenTheScoreDropsAndRisesAgain ()
+	{
+		Round ();
+		game.SendMessage ("WinPoints", 300);
+		for (int i = 0; i < 3; i++)
+			Meet (Symbol ());
+		Meet ((Symbol () + 2) % 3);
+		Assert.Equal ("290", Score ());
+		Play ("key Escape\nclick buttonYes");
+		Assert.Equal (300, SavedBest ());
+	}
+
+	[Fact]
+	public void SlowAndFastPickUpsTurnTheSpeedAndSwitchTheMusic ()
+	{
+		Round ();
+		Meet (5);
+		Assert.Contains ("sound fast\nstop music1\nplay music2\n", log.ToString ());
+		Play ("wait 2.4");
+		Assert.Equal (-8.0f, Game.velocity);
+		Meet (4);
+		Assert.Contains ("sound slow\nstop music2\nplay music1\n", log.ToString ());
+		Play ("wait 1");
+		Assert.InRange (Game.velocity, -5.1f, -4.7f);
+		Play ("wait 1.5");
+		Assert.InRange (Game.velocity, -1.1f, -1.0f);
 	}
 }
