@@ -321,4 +321,106 @@ public class GameTests
 		Play ("wait 1.5");
 		Assert.InRange (Game.velocity, -1.1f, -1.0f);
 	}
+
+	[Fact]
+	public void MysteryBoxPaysByTheDrawWithAPopupAndUnlocksItsAchievementAt100 ()
+	{
+		Round ();
+		Meet (6);
+		Assert.Single (Engine.Objects, o => o.name.StartsWith ("mysteryPoints"));
+		Play ("wait 1");
+		Assert.DoesNotContain (Engine.Objects, o => o.name.StartsWith ("mysteryPoints"));
+		for (int i = 0; i < 30 && GameData.achievements [4] == 0; i++)
+		{
+			int before = int.Parse (Score ());
+			int mark = log.ToString ().Length;
+			Meet (6);
+			Assert.Contains ("spawn mysteryPoints" + (int.Parse (Score ()) - before) + "(Clone)", log.ToString ().Substring (mark));
+		}
+		Assert.Equal (1, Count ("spawn achievementMystery100Points"));
+	}
+
+	[Fact]
+	public void ThreeWinsWithinTwoSecondsAreACombo ()
+	{
+		Round ();
+		for (int i = 0; i < 3; i++)
+			Meet ((Symbol () + 2) % 3);
+		Assert.Equal ("30", Score ());
+		Assert.Contains ("spawn combo(Clone)", log.ToString ());
+		Assert.Contains ("spawn achievementCombo(Clone)", log.ToString ());
+		for (int i = 0; i < 3; i++)
+		{
+			Meet ((Symbol () + 2) % 3);
+			Play ("wait 1");
+		}
+		Assert.Equal ("45", Score ());
+		Assert.Equal (1, Count ("spawn combo(Clone)"));
+	}
+
+	[Fact]
+	public void ScoreAchievementsShowOnceEachAndSaveAtOnce ()
+	{
+		Round ();
+		game.SendMessage ("WinPoints", 95);
+		Assert.DoesNotContain ("achievement", log.ToString ());
+		Meet ((Symbol () + 2) % 3);
+		game.SendMessage ("WinPoints", 400);
+		game.SendMessage ("WinPoints", 500);
+		game.SendMessage ("WinPoints", 500);
+		Assert.Equal (1, Count ("spawn achievement100Points"));
+		Assert.Equal (1, Count ("spawn achievement500Points"));
+		Assert.Equal (1, Count ("spawn achievement1000Points"));
+		SavedBest ();
+		Assert.Equal (new int[] { 100, 100, 100, 0, 0 }, GameData.achievements);
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndMusicUntilNoAndYesReturnsToMenu ()
+	{
+		Round ();
+		Play ("wait 1.5\nclick buttonMenu");
+		Assert.Equal (0.0f, Time.timeScale);
+		Assert.EndsWith ("sound click\npause music1\n", log.ToString ());
+		float velocity = Game.velocity;
+		float musicTime = GameObject.Find ("gameMusic").GetComponent<AudioSource> ().time;
+		int spawns = Count ("spawn");
+		Vector3 enemy = Engine.Objects.Last (o => o.name.EndsWith ("(Clone)")).transform.position;
+		Play ("wait 3\nclick buttonMenu");
+		Assert.Equal (velocity, Game.velocity);
+		Assert.Equal (spawns, Count ("spawn"));
+		Assert.Equal (enemy, Engine.Objects.Last (o => o.name.EndsWith ("(Clone)")).transform.position);
+
+		Play ("click buttonNo");
+		Assert.Equal (1.0f, Time.timeScale);
+		Assert.InRange (GameObject.Find ("gameMusic").GetComponent<AudioSource> ().time, musicTime, musicTime + 0.05f);
+		Assert.Null (GameObject.Find ("popupBackToMenu"));
+		Play ("wait 0.5\nkey Escape\nclick buttonYes");
+		Assert.EndsWith ("scene Menu\n", log.ToString ());
+		Assert.Contains ("play menuMusic\nscene Menu", log.ToString ());
+	}
+
+	[Fact]
+	public void BestAndAchievementsSurviveARestartOfTheHost ()
+	{
+		Round ();
+		game.SendMessage ("WinPoints", 120);
+		Play ("key Escape\nclick buttonYes");
+		Engine.Reset ();
+		GameData.highScore = 0;
+		GameData.achievements = new int[5];
+		StartAt ("Menu");
+		Play ("click buttonLeaderboard\nclick buttonAchievements");
+		Assert.Contains ("leaderboard leaderboard_high_score: 120\n", log.ToString ());
+		Assert.Contains ("achievements: achievement_100_points 100%, achievement_500_points 0%", log.ToString ());
+	}
+
+	[Fact]
+	public void ScreenEdgeBarsFollowTheScreenShape ()
+	{
+		Program.Start ("720x1280");
+		Play ("wait 0.1");
+		Assert.Equal (84, GameObject.Find ("Top Screen Bar").GetComponent<SpriteRenderer> ().sprite.rect.height);
+		Assert.Equal (-4.92f, GameObject.Find ("Bottom Screen Bar").transform.position.y, 0.001f);
+	}
 }
