@@ -64,11 +64,6 @@ namespace UnityEngine
 			Out.WriteLine (line);
 		}
 
-		internal static string Invariant (FormattableString text)
-		{
-			return FormattableString.Invariant (text);
-		}
-
 		/// <summary>
 		/// An object outside the scene, to be cloned by Instantiate.
 		/// </summary>

@@ -54,7 +54,7 @@ namespace UnityEngine
 				clone.gameObject = copy;
 				copy.components.Add (clone);
 			}
-			Engine.Log (Engine.Invariant ($"spawn {copy.name} {position.x:0.00},{position.y:0.00}"));
+			Engine.Log (FormattableString.Invariant ($"spawn {copy.name} {position.x:0.00},{position.y:0.00}"));
 			foreach (Component clone in copy.components.ToList ())
 				Engine.Send (clone, "Awake");
 			return copy;
