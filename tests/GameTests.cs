@@ -96,7 +96,7 @@ public class GameTests
 		Engine.Load ("Menu");
 		Play ("wait 0.1\nclick buttonNewGame");
 		Assert.Contains ("scene Game", log.ToString ());
-		Assert.Equal (1, log.ToString ().Split ("play menuMusic").Length - 1);
+		Assert.Equal (1, Count ("play menuMusic"));
 	}
 
 	[Fact]

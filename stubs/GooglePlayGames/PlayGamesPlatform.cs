@@ -13,7 +13,7 @@ namespace GooglePlayGames
 		private readonly Dictionary<string, long> bestScores = new Dictionary<string, long> ();
 		private readonly Dictionary<string, double> progress = new Dictionary<string, double> ();
 
-		public bool authenticated { get; private set; }
+		private bool authenticated;
 
 		public ILocalUser localUser
 		{
