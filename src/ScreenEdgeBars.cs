@@ -19,8 +19,13 @@ public class ScreenEdgeBars : MonoBehaviour {
 		GameObject goBackground = GameObject.Find("Background");
 		srBackground = goBackground.GetComponent<SpriteRenderer>();
 
-		tex = new Texture2D(1, 1);
-		Color[] colors = {Color.black};
+		// Black and as large as the screen in field pixels, so that every bar's rect lies inside it.
+		int texWidth = Mathf.Max(600, Screen.width * 900 / Screen.height);
+		int texHeight = Mathf.Max(900, Screen.height * 600 / Screen.width);
+		tex = new Texture2D(texWidth, texHeight);
+		Color[] colors = new Color[texWidth * texHeight];
+		for (int i = 0; i < colors.Length; i++)
+			colors[i] = Color.black;
 		tex.SetPixels(colors);
 		tex.Apply();
 
@@ -41,8 +46,8 @@ public class ScreenEdgeBars : MonoBehaviour {
 
 		int width = 600;
 		// Half the extra height in integer pixels. For 720x1280: 1280*600/720 = 1066, minus 900 is
-		// 166, halved is 83, padded to 84. This is positive only when height/width exceeds 1.5.
-		int height = (Screen.height * 600 / Screen.width - 900) / 2;
+		// 166, halved is 83, padded to 84. When height/width is 1.5 or less, it is 0, padded to 1.
+		int height = Mathf.Max(0, (Screen.height * 600 / Screen.width - 900) / 2);
 
 		// pad it
 		height++;
@@ -68,7 +73,7 @@ public class ScreenEdgeBars : MonoBehaviour {
 		SpriteRenderer sr = go.AddComponent("SpriteRenderer") as SpriteRenderer;
 		
 		int width = 600;
-		int height = (Screen.height * 600 / Screen.width - 900) / 2;
+		int height = Mathf.Max(0, (Screen.height * 600 / Screen.width - 900) / 2);
 
 		// pad it
 		height++;
@@ -91,8 +96,8 @@ public class ScreenEdgeBars : MonoBehaviour {
 		SpriteRenderer sr = go.AddComponent("SpriteRenderer") as SpriteRenderer;
 
 		// Half the extra width. For 1536x2048: 1536*900/2048 = 675, minus 600 is 75, halved is 37,
-		// padded to 38.
-		int width = (Screen.width * 900 / Screen.height - 600) / 2;
+		// padded to 38. When width/height is 2/3 or less, it is 0, padded to 1.
+		int width = Mathf.Max(0, (Screen.width * 900 / Screen.height - 600) / 2);
 		int height = 900;
 
 		// pad it
@@ -115,7 +120,7 @@ public class ScreenEdgeBars : MonoBehaviour {
 		
 		SpriteRenderer sr = go.AddComponent("SpriteRenderer") as SpriteRenderer;
 		
-		int width = (Screen.width * 900 / Screen.height - 600) / 2;
+		int width = Mathf.Max(0, (Screen.width * 900 / Screen.height - 600) / 2);
 		int height = 900;
 
 		// pad it

@@ -418,9 +418,18 @@ public class GameTests
 	[Fact]
 	public void ScreenEdgeBarsFollowTheScreenShape ()
 	{
+		Rect Bar (string name) => GameObject.Find (name).GetComponent<SpriteRenderer> ().sprite.rect;
 		Program.Start ("720x1280");
 		Play ("wait 0.1");
-		Assert.Equal (84, GameObject.Find ("Top Screen Bar").GetComponent<SpriteRenderer> ().sprite.rect.height);
+		Assert.Equal (84, Bar ("Top Screen Bar").height);
 		Assert.Equal (-4.92f, GameObject.Find ("Bottom Screen Bar").transform.position.y, 0.001f);
+		Assert.Equal (1, Bar ("Left Screen Bar").width);
+
+		// A 4:3 tablet: the extra room is at the sides.
+		Engine.Reset ();
+		Program.Start ("1536x2048");
+		Play ("wait 0.1");
+		Assert.Equal (38, Bar ("Right Screen Bar").width);
+		Assert.Equal (1, Bar ("Top Screen Bar").height);
 	}
 }

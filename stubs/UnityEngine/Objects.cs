@@ -436,8 +436,13 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
+		internal readonly int width;
+		internal readonly int height;
+
 		public Texture2D (int width, int height)
 		{
+			this.width = width;
+			this.height = height;
 		}
 
 		public void SetPixels (Color[] colors)
@@ -453,8 +458,16 @@ namespace UnityEngine
 	{
 		public Rect rect;
 
+		/// <summary>
+		/// Null, with an error, when the rect is empty or exceeds the texture.
+		/// </summary>
 		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot)
 		{
+			if (rect.width <= 0 || rect.height <= 0 || rect.width > texture.width || rect.height > texture.height)
+			{
+				Engine.Log ("could not create sprite " + rect.width + "x" + rect.height + " from a " + texture.width + "x" + texture.height + " texture");
+				return null;
+			}
 			return new Sprite { rect = rect };
 		}
 	}
