@@ -31,9 +31,15 @@ public class Help : MonoBehaviour
 
 		// Page 0 hides only Back and the last page hides only Next. Middle pages show both.
 		if (currentPage == 0)
+		{
 			buttonBack.SetActive (false);
+			buttonNext.SetActive (true);
+		}
 		else if (currentPage == pages.Length -1)
+		{
+			buttonBack.SetActive (true);
 			buttonNext.SetActive (false);
+		}
 		else
 		{
 			buttonBack.SetActive (true);

@@ -60,6 +60,7 @@ public class Menu : MonoBehaviour
 			audio.PlayOneShot(audioClick);
 			buttonNewGame.Enable (false);
 			buttonLeaderboard.Enable (false);
+			buttonAchievements.Enable (false);
 			buttonHelp.Enable (false);
 			buttonCredits.Enable (false);
 			buttonQuitGame.Enable (false);
@@ -74,6 +75,7 @@ public class Menu : MonoBehaviour
 			audio.PlayOneShot(audioClick);
 			buttonNewGame.Enable (true);
 			buttonLeaderboard.Enable (true);
+			buttonAchievements.Enable (true);
 			buttonHelp.Enable (true);
 			buttonCredits.Enable (true);
 			buttonQuitGame.Enable (true);
@@ -88,6 +90,7 @@ public class Menu : MonoBehaviour
 			audio.PlayOneShot(audioClick);
 			buttonNewGame.Enable (true);
 			buttonLeaderboard.Enable (true);
+			buttonAchievements.Enable (true);
 			buttonHelp.Enable (true);
 			buttonCredits.Enable (true);
 			buttonQuitGame.Enable (true);
