@@ -56,7 +56,7 @@ public class Game : MonoBehaviour
 		acceleration = DEFAULT_ACCELERATION;
 		velocity = -VELOCITY_MIN;
 
-		StartCoroutine (SpawnEnnemies ());
+		StartCoroutine (SpawnEnemies ());
 	}
 
 	private void Update ()
@@ -226,7 +226,7 @@ public class Game : MonoBehaviour
 		return outValue;
 	}
 
-	private IEnumerator SpawnEnnemies ()
+	private IEnumerator SpawnEnemies ()
 	{
 		int startWait = 1;
 		yield return new WaitForSeconds(startWait);
@@ -241,9 +241,9 @@ public class Game : MonoBehaviour
 
 			// The constants are used here as plain numbers. At -1 the wait is 1.0-3.0 s; at -8 it
 			// is 0.1-0.4 s.
-			float spamMinWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, DEFAULT_ACCELERATION, VELOCITY_MIN);
-			float spamMaxWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, 0.4f, 3.0f);
-			float spawnWait = Random.Range(spamMinWait, spamMaxWait);
+			float spawnMinWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, DEFAULT_ACCELERATION, VELOCITY_MIN);
+			float spawnMaxWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, 0.4f, 3.0f);
+			float spawnWait = Random.Range(spawnMinWait, spawnMaxWait);
 
 			yield return new WaitForSeconds(spawnWait);
 		}
