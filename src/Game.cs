@@ -64,7 +64,7 @@ public class Game : MonoBehaviour
 		if (dead)
 			return;
 
-		textMeshScore.text = "" + Mathf.RoundToInt ((float)score);
+		textMeshScore.text = "" + Mathf.RoundToInt (score);
 
 		if (buttonMenu.IsPressed () || Input.GetKeyDown (KeyCode.Escape)) 
 		{
