@@ -239,9 +239,8 @@ public class Game : MonoBehaviour
 			int iRandomEnemy = RandomEnemyIndex();
 			Instantiate(enemies[iRandomEnemy], spawnPosition, spawnRotation);
 
-			// The constants are used here as plain numbers. At -1 the wait is 1.0-3.0 s; at -8 it
-			// is 0.1-0.4 s.
-			float spawnMinWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, DEFAULT_ACCELERATION, VELOCITY_MIN);
+			// At -1 the wait is 1.0-3.0 s; at -8 it is 0.1-0.4 s.
+			float spawnMinWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, 0.1f, 1.0f);
 			float spawnMaxWait = Remap(velocity, -VELOCITY_MAX, -VELOCITY_MIN, 0.4f, 3.0f);
 			float spawnWait = Random.Range(spawnMinWait, spawnMaxWait);
 
