@@ -30,7 +30,7 @@ public class GameData
 		// The format is high score then five achievements, e.g. "250:100:100:0:0:0".
 		string[] sNumbers = sPack.Split(':');
 
-		// Inupt validation
+		// Input validation
 		if (sNumbers.Length < 6)
 			return;
 
